@@ -6,7 +6,6 @@ using System.Timers;
 using AppKit;
 using Foundation;
 using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.parser;
 
 namespace PDFSplitMerge
 {
@@ -35,7 +34,7 @@ namespace PDFSplitMerge
                 new PdfReader(pdfFullname, password);
                 return true;
             }
-            catch (iTextSharp.text.exceptions.BadPasswordException)
+            catch (iTextSharp.text.pdf.BadPasswordException)
             {
                 return false;
             }
@@ -151,13 +150,13 @@ namespace PDFSplitMerge
         partial void emailLinkAction(NSObject sender)
         {
            
-                System.Diagnostics.Process.Start(@"mailto:support@vendor.example");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(@"mailto:support@vendor.example") { UseShellExecute = true });
             
         }
 
         partial void websiteLinkAction(NSObject sender)
         {
-            System.Diagnostics.Process.Start(@"https://www.vendor.example/");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(@"https://www.vendor.example/") { UseShellExecute = true });
 
         }
     }

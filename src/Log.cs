@@ -6,9 +6,7 @@ using AppKit;
 using Foundation;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.parser;
 using Microsoft.Extensions.DependencyInjection;
-using static iTextSharp.text.pdf.PdfStructTreeController;
 
 
 

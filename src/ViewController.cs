@@ -7,7 +7,6 @@ using System.Timers;
 using AppKit;
 using Foundation;
 using iText.Kernel.Pdf.Canvas;
-using iText.Kernel.Pdf.Canvas.Parser;
 using iText.Layout.Element;
 using iText.Layout.Properties;
 using iTextSharp.text.pdf;
@@ -930,8 +929,8 @@ namespace PDFSplitMerge
             variables.stopthread = false;
 
             // Process.Start with a path opens it with its default application.
-            System.Diagnostics.Process.Start(variables.logFile);
-            System.Diagnostics.Process.Start(variables.target);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(variables.logFile) { UseShellExecute = true });
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(variables.target) { UseShellExecute = true });
         }
 
         /// <summary>
@@ -3146,8 +3145,8 @@ namespace PDFSplitMerge
             itemCount = 0;
             totalItems = 0;
             variables.stopthread = false;
-            System.Diagnostics.Process.Start(variables.logFile);
-            System.Diagnostics.Process.Start(variables.target);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(variables.logFile) { UseShellExecute = true });
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(variables.target) { UseShellExecute = true });
         }
 
         /// <summary>
@@ -3170,7 +3169,7 @@ namespace PDFSplitMerge
                 new iTextSharp.text.pdf.PdfReader(pdfFullname);
                 return false;
             }
-            catch (iTextSharp.text.exceptions.BadPasswordException ex)
+            catch (iTextSharp.text.pdf.BadPasswordException ex)
             {
                 return true;
             }
@@ -3727,12 +3726,12 @@ namespace PDFSplitMerge
 
         partial void buytoolbarclick(NSObject sender)
         {
-            System.Diagnostics.Process.Start("https://www.pdftools.example/purchase-pdf-split-merge-for-mac.html");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.pdftools.example/purchase-pdf-split-merge-for-mac.html") { UseShellExecute = true });
         }
 
         partial void helpToolbarClick(NSObject sender)
         {
-            System.Diagnostics.Process.Start("https://docs.pdftools.example/pdf-split-merge/");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://docs.pdftools.example/pdf-split-merge/") { UseShellExecute = true });
         }
 
         partial void removeButton_Click(NSObject sender)

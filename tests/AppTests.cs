@@ -1,0 +1,7 @@
+using Xunit;
+
+public class AppTests
+{
+    [Fact]
+    public void Start() { }
+}
