@@ -91,6 +91,7 @@ namespace PDFSplitMerge
 
         partial void skipButtonClick(NSObject sender)
         {
+            DismissViewController(this);
         }
     }
     [Register("AboutUsViewController")]

@@ -498,9 +498,9 @@ namespace PDFSplitMerge
                                             }
                                             itemCount++;
                                             ProgressUpdate();
-                                            // Removes the unstamped file. When activated,
-                                            // destFile1 is the output itself, so this deletes it.
-                                            File.Delete(destFile1);
+                                            // Removes the unstamped temp copy. When activated,
+                                            // destFile1 is the output itself, so it stays.
+                                            if (variables.isActivated == false) { File.Delete(destFile1); }
                                             Log.WriteLog($"Status: Success");
                                         }
                                         else
@@ -528,9 +528,9 @@ namespace PDFSplitMerge
                             if (!Directory.Exists(destPath)) { Directory.CreateDirectory(destPath); }
                             tempPath = originalTemp + "/" + Path.GetFileName(item.Path);
                             if (!Directory.Exists(tempPath)) { Directory.CreateDirectory(tempPath); }
-                            // Starts true and is never cleared inside the loop, so the file counts
-                            // as a success even when individual pages throw.
-                            bool isSucessfull = true;
+                            // Starts false and is set once a page is written, so a file that
+                            // yields no page counts as failed.
+                            bool isSucessfull = false;
                             for (int i = 1; i <= PageCount; i++)
                             {
                                 try
@@ -581,7 +581,7 @@ namespace PDFSplitMerge
                                         }
                                         isSucessfull = true;
 
-                                        File.Delete(destFile1);
+                                        if (variables.isActivated == false) { File.Delete(destFile1); }
                                     }
                                 }
                                 catch (Exception ex5)
@@ -722,7 +722,7 @@ namespace PDFSplitMerge
 
                                     itemCount++;
                                     ProgressUpdate();
-                                    File.Delete(destFile1);
+                                    if (variables.isActivated == false) { File.Delete(destFile1); }
                                     Log.WriteLog($"Status: Success");
                                 }
                                 else
@@ -1047,7 +1047,7 @@ namespace PDFSplitMerge
         /// </summary>
         void manipulatepdf(string dest, string file, string password)
         {
-            iText.Kernel.Pdf.PdfDocument pdfDoc = new iText.Kernel.Pdf.PdfDocument(new iText.Kernel.Pdf.PdfReader(file), new iText.Kernel.Pdf.PdfWriter(dest));
+            iText.Kernel.Pdf.PdfDocument pdfDoc = new iText.Kernel.Pdf.PdfDocument(string.IsNullOrEmpty(password) ? new iText.Kernel.Pdf.PdfReader(file) : new iText.Kernel.Pdf.PdfReader(file, new iText.Kernel.Pdf.ReaderProperties().SetPassword(Encoding.UTF8.GetBytes(password))), new iText.Kernel.Pdf.PdfWriter(dest));
 
             iText.Layout.Document doc = new iText.Layout.Document(pdfDoc);
 
@@ -1224,7 +1224,7 @@ namespace PDFSplitMerge
                                     // If the text box is empty, fromto_ is null and this line
                                     // throws. The catch below then logs the error, and the file is
                                     // still counted.
-                                    if (i_ <= fromto_.Length && fromto_.Length != 0)
+                                    if (i_ < fromto_.Length && fromto_.Length != 0)
                                     {
                                         string[] pageNoCombinations = null;
                                         if (fromto_[i_] != null)
@@ -1898,8 +1898,8 @@ namespace PDFSplitMerge
                         try
                         {
                             int chunk = 1;
-                            // Activated runs keep reusing the first part name when a file starts,
-                            // while trial runs recompute it from chunk. Both paths then follow the
+                            // A file starts in the current part: trial runs recompute its name
+                            // from chunk, activated runs keep destPath. Both then follow the
                             // threshold check.
                             var destPath_ = variables.target + @"/MergedPDF_Part_" + chunk.ToString() + ".pdf";
                             destPath = variables.target + @"/MergedPDF_Part_" + chunk.ToString() + ".pdf";
@@ -1937,7 +1937,6 @@ namespace PDFSplitMerge
                                 }
                                 else
                                 {
-                                    destPath = destPath_;
                                     destFile = item.Path;
                                 }
 
@@ -2185,7 +2184,7 @@ namespace PDFSplitMerge
 
                                     try
                                     {
-                                        if (i <= fromto.Length && fromto.Length != 0)
+                                        if (i < fromto.Length && fromto.Length != 0)
                                         {
                                             string[] pageNoCombinations = null;
                                             if (fromto[i] != null)
@@ -2903,7 +2902,6 @@ namespace PDFSplitMerge
                                     }
                                     else
                                     {
-                                        destPath1 = destPath1_;
                                         destFile = item.Path;
                                     }
                                     if (item.Password != null)
@@ -3371,9 +3369,7 @@ namespace PDFSplitMerge
         {
             if (tabView.Selected == selectTab)
             {
-                // Split needs at least 1 file and merge needs at least 2. With 0 files and merge
-                // selected, the first branch shows no alert and merge goes on. The else-if is not
-                // checked in that case.
+                // Split needs at least 1 file and merge needs at least 2.
                 if (DataSource.SelectedFiles.Count < 1)
                 {
                     if (splitRadioButton.State == NSCellStateValue.On)
@@ -3387,7 +3383,7 @@ namespace PDFSplitMerge
                     }
 
                 }
-                else if (DataSource.SelectedFiles.Count <= 1 && mergeradioButton.State == NSCellStateValue.On)
+                if (DataSource.SelectedFiles.Count <= 1 && mergeradioButton.State == NSCellStateValue.On)
                 {
                     var noFilesAlert = new NSAlert();
                     noFilesAlert.AlertStyle = NSAlertStyle.Informational;
@@ -3501,8 +3497,8 @@ namespace PDFSplitMerge
                             string filename = Path.GetFileName(file);
                             // Here PrimeSource is set to variables.source, the chosen folder, so
                             // every file lands in that folder's subfolder in the output.
-                            variables.selectedPaths.Add(new PDFInfo(url.RelativePath + Path.DirectorySeparatorChar + filename, fsize.ToString(), string.Empty, "folder", variables.source));
-                            DataSource.SelectedFiles.Add(new PDFInfo(url.RelativePath + Path.DirectorySeparatorChar + filename, fsize.ToString(), string.Empty, "folder", variables.source));
+                            variables.selectedPaths.Add(new PDFInfo(file, fsize.ToString(), string.Empty, "folder", variables.source));
+                            DataSource.SelectedFiles.Add(new PDFInfo(file, fsize.ToString(), string.Empty, "folder", variables.source));
                         }
                     }
                 }
@@ -3949,6 +3945,16 @@ namespace PDFSplitMerge
         partial void activareToolbarClick(NSObject sender)
         {
             PerformSegue("activation", sender);
+        }
+
+        public override void PrepareForSegue(NSStoryboardSegue segue, NSObject sender)
+        {
+            base.PrepareForSegue(segue, sender);
+            // A successful activation hides the Activate button.
+            if (segue.DestinationController is ActivationViewController activation)
+            {
+                activation.HideActButton += (s, e) => activateToolBar.Hidden = true;
+            }
         }
 
         partial void mergePushButton(NSObject sender)
