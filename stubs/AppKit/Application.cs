@@ -344,6 +344,7 @@ namespace AppKit
                     {
                         Console.WriteLine(property.Name + ": " + (property.GetValue(controller) as NSObject)?.Describe());
                     }
+                    Console.WriteLine("actions: " + string.Join(", ", controller.Scene.Actions.Values));
                     return;
                 case "show" when outlet != null:
                     Console.WriteLine(name + ": " + outlet.Describe());
