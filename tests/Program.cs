@@ -47,8 +47,11 @@ public sealed class Program : IDisposable
         return output;
     }
 
-    /// <summary>Writes a PDF whose page i shows "name page i"; with a password it is protected by it.</summary>
-    public string Pdf(string relativePath, int pages, string password = null)
+    /// <summary>
+    /// Writes a PDF under in/ whose page i shows "name page i"; with a password it is protected by
+    /// it; a big first page holds over 1 MB of incompressible data.
+    /// </summary>
+    public string Pdf(string relativePath, int pages, string password = null, bool big = false)
     {
         string path = Path.Combine(Home, "in", relativePath);
         Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -64,6 +67,12 @@ public sealed class Program : IDisposable
         {
             document.NewPage();
             document.Add(new Paragraph(Path.GetFileNameWithoutExtension(path) + " page " + i));
+            if (big && i == 1)
+            {
+                var noise = new byte[1200 * 1024];
+                new Random(1).NextBytes(noise);
+                writer.DirectContent.SetLiteral("% " + Convert.ToBase64String(noise) + "\n");
+            }
         }
         document.Close();
         return path;

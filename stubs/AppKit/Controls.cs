@@ -228,7 +228,14 @@ namespace AppKit
 
         public NSTableViewDelegate Delegate { get; set; }
 
-        public NSIndexSet SelectedRows { get; internal set; } = new NSIndexSet(new int[0]);
+        private IEnumerable<int> selected = new int[0];
+
+        /// <summary>As in AppKit, rows past the end are no longer selected.</summary>
+        public NSIndexSet SelectedRows
+        {
+            get => new NSIndexSet(selected.Where(row => row < RowCount));
+            internal set => selected = value.Select(row => (int)row).ToArray();
+        }
 
         public nint SelectedRow => SelectedRows.Count == 0 ? -1 : (nint)SelectedRows.First();
 
