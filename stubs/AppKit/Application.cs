@@ -28,16 +28,10 @@ namespace AppKit
 
     public class NSStoryboardSegue : NSObject
     {
-        internal NSStoryboardSegue(string identifier, NSObject source, NSObject destination)
+        internal NSStoryboardSegue(NSObject destination)
         {
-            Identifier = identifier;
-            SourceController = source;
             DestinationController = destination;
         }
-
-        public string Identifier { get; }
-
-        public NSObject SourceController { get; }
 
         public NSObject DestinationController { get; }
     }
@@ -96,7 +90,7 @@ namespace AppKit
         public void PerformSegue(string identifier, NSObject sender)
         {
             var destination = Host.Create(Scene.Segues[identifier]);
-            PrepareForSegue(new NSStoryboardSegue(identifier, this, destination), sender);
+            PrepareForSegue(new NSStoryboardSegue(destination), sender);
             Host.Present(destination);
         }
 
@@ -130,20 +124,6 @@ namespace AppKit
         {
             public override void Post(SendOrPostCallback d, object state) => Host.Post(() => d(state));
 
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (Thread.CurrentThread == mainThread)
-                {
-                    d(state);
-                    return;
-                }
-                using (var done = new ManualResetEventSlim())
-                {
-                    Host.Post(() => { d(state); done.Set(); });
-                    done.Wait();
-                }
-            }
-
             public override void OperationStarted() => Interlocked.Increment(ref operations);
 
             public override void OperationCompleted() => Interlocked.Decrement(ref operations);
@@ -154,7 +134,6 @@ namespace AppKit
         internal static readonly SynchronizationContext Context = new MainContext();
         private static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         private static int operations;
-        private static Thread mainThread;
         private static XDocument storyboard;
 
         internal static void Post(Action action) => queue.Add(action);
@@ -163,7 +142,6 @@ namespace AppKit
 
         internal static void Run()
         {
-            mainThread = Thread.CurrentThread;
             storyboard = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Main.storyboard"));
             Present(Create(storyboard.Root.Attribute("initialViewController").Value));
         }

@@ -143,7 +143,7 @@ namespace iText.Kernel.Pdf
         }
     }
 
-    public class PdfWriter : IDisposable
+    public class PdfWriter
     {
         internal readonly Stream Stream;
 
@@ -159,11 +159,6 @@ namespace iText.Kernel.Pdf
         public void Close()
         {
             Stream.Close();
-        }
-
-        public void Dispose()
-        {
-            Close();
         }
     }
 
