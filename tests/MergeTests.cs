@@ -5,9 +5,7 @@ using Xunit;
 /// <summary>Merging into a new and into an existing PDF, in trial mode.</summary>
 public class MergeTests
 {
-    private const string Mark = " BELVOTO BELVOTO BELVOTO";
-
-    private static string[] Marked(params string[] pages) => pages.Select(page => page + Mark).ToArray();
+    private static string[] Marked(params string[] pages) => pages.Select(page => page + Program.Mark).ToArray();
 
     [Fact]
     public void MergesIntoANewPdf()

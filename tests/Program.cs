@@ -13,6 +13,9 @@ using Xunit;
 /// </summary>
 public sealed class Program : IDisposable
 {
+    /// <summary>What the trial stamps on each page, after the page's own text.</summary>
+    public const string Mark = " BELVOTO BELVOTO BELVOTO";
+
     public readonly string Home = Directory.CreateTempSubdirectory("pdfsplitmerge-").FullName;
 
     public string Desktop => Path.Combine(Home, "Desktop");

@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>Each split mode, the trial limit and protected files, in trial mode.</summary>
 public class SplitTests
 {
-    private const string Mark = " BELVOTO BELVOTO BELVOTO";
-
     [Theory]
     [InlineData("set splitbyPageTextBox 2", "a.pdf=a page 2")]
     [InlineData("click splitbyPageRange;set fromPage 2;set toStepper 4;click toStepper", "a.pdf=a page 2,a page 3,a page 4")]
@@ -23,7 +21,7 @@ public class SplitTests
         foreach (string file in expected.Split('|'))
         {
             string[] parts = file.Split('=');
-            Assert.Equal(parts[1].Split(',').Select(page => page + Mark), Program.Pages(Path.Combine(output, parts[0])));
+            Assert.Equal(parts[1].Split(',').Select(page => page + Program.Mark), Program.Pages(Path.Combine(output, parts[0])));
         }
         Assert.Equal(expected.Split('|').Length, Directory.GetFiles(output, "*.pdf", SearchOption.AllDirectories).Length);
     }
@@ -66,7 +64,7 @@ public class SplitTests
         Assert.Contains("Status: Failed", log);
         Assert.Contains("Success Count: 1/2", log);
         Assert.Contains($"1: {secret} | {new FileInfo(secret).Length / 1024} | **\n", output);
-        Assert.Equal(new[] { "secret page 2" + Mark }, Program.Pages(Path.Combine(program.Output(with), "secret.pdf", "PageNo2.pdf")));
+        Assert.Equal(new[] { "secret page 2" + Program.Mark }, Program.Pages(Path.Combine(program.Output(with), "secret.pdf", "PageNo2.pdf")));
     }
 
     [Fact]
@@ -75,6 +73,6 @@ public class SplitTests
         using var program = new Program();
         string secret = program.Pdf("secret.pdf", 2, "pw");
         program.Run("click addFilesBtn", secret, "edit FileList 0 2 pw", "click nextButton", "click splitbySize", "set splitsizeTextBox 1", "click splitBtn");
-        Assert.Equal(new[] { "secret page 1" + Mark, "secret page 2" + Mark }, Program.Pages(Path.Combine(program.Output(), "secret.pdf", "Part_1.pdf")));
+        Assert.Equal(new[] { "secret page 1" + Program.Mark, "secret page 2" + Program.Mark }, Program.Pages(Path.Combine(program.Output(), "secret.pdf", "Part_1.pdf")));
     }
 }
