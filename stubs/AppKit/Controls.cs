@@ -71,8 +71,6 @@ namespace AppKit
 
         public NSWindow Window { get; internal set; }
 
-        internal override string Describe() => "view" + Flags();
-
         internal virtual string Flags() => Hidden ? " hidden" : "";
     }
 
@@ -252,11 +250,13 @@ namespace AppKit
 
         internal override string Describe()
         {
-            var lines = new List<string> { "table of " + RowCount + " rows" + Flags() + ", columns " + string.Join(", ", Columns.Select((c, i) => i + " \"" + c.Title + "\"")) };
-            for (int row = 0; row < RowCount; row++)
+            int rows = RowCount;
+            NSIndexSet selectedRows = SelectedRows;
+            var lines = new List<string> { "table of " + rows + " rows" + Flags() + ", columns " + string.Join(", ", Columns.Select((c, i) => i + " \"" + c.Title + "\"")) };
+            for (int row = 0; row < rows; row++)
             {
                 var cells = Enumerable.Range(0, Columns.Count).Select(column => (Cell(row, column) as NSTextField)?.Shown);
-                lines.Add((SelectedRows.Contains((nuint)row) ? "  * " : "    ") + row + ": " + string.Join(" | ", cells));
+                lines.Add((selectedRows.Contains((nuint)row) ? "  * " : "    ") + row + ": " + string.Join(" | ", cells));
             }
             return string.Join(Environment.NewLine, lines);
         }
