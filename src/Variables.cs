@@ -73,7 +73,7 @@ namespace PDFSplitMerge
         public override AppKit.NSView GetViewForItem(AppKit.NSTableView tableView, AppKit.NSTableColumn tableColumn, nint row)
         {
 
-            AppKit.NSTextField view = (AppKit.NSTextField)tableView.MakeView(CellIdentifier, this);
+            AppKit.NSTextField view = (AppKit.NSTextField)tableView.MakeView(CellIdentifier + tableColumn.Title, this);
             switch (tableColumn.Title)
             {
 
@@ -81,26 +81,26 @@ namespace PDFSplitMerge
                     if (view == null)
                     {
                         view = new AppKit.NSTextField();
-                        view.Identifier = CellIdentifier;
+                        view.Identifier = CellIdentifier + tableColumn.Title;
                         view.BackgroundColor = AppKit.NSColor.Clear;
                         view.Bordered = false;
                         view.Selectable = false;
                         view.Editable = false;
-                        view.StringValue = DataSource.SelectedFiles[(int)row].Path;
 
                     }
+                    view.StringValue = DataSource.SelectedFiles[(int)row].Path;
                     break;
                 case "Size (KB)":
                     if (view == null)
                     {
                         view = new AppKit.NSTextField();
-                        view.Identifier = CellIdentifier;
+                        view.Identifier = CellIdentifier + tableColumn.Title;
                         view.BackgroundColor = AppKit.NSColor.Clear;
                         view.Bordered = false;
                         view.Selectable = false;
                         view.Editable = false;
-                        view.StringValue = DataSource.SelectedFiles[(int)row].Size;
                     }
+                    view.StringValue = DataSource.SelectedFiles[(int)row].Size;
                     break;
 
                 case "Password (Optional)":
@@ -109,15 +109,15 @@ namespace PDFSplitMerge
                     {
 
                         view = new AppKit.NSSecureTextField();
-                        view.Identifier = CellIdentifier;
+                        view.Identifier = CellIdentifier + tableColumn.Title;
                         view.BackgroundColor = AppKit.NSColor.Clear;
                         view.Bordered = false;
                         view.Selectable = false;
-                        view.StringValue = DataSource.SelectedFiles[(int)row].Password;
                         ((AppKit.NSSecureTextField)view).Editable = true;
                         ((AppKit.NSSecureTextField)view).Bordered = false;
-                        view.EditingEnded += (sender, e) => View_EditingEnded(sender, e, ((AppKit.NSSecureTextField)view).StringValue, (AppKit.NSTableColumn)tableColumn, tableView);
+                        view.EditingEnded += (sender, e) => View_EditingEnded(view, e, ((AppKit.NSSecureTextField)view).StringValue, (AppKit.NSTableColumn)tableColumn, tableView);
                     }
+                    view.StringValue = DataSource.SelectedFiles[(int)row].Password;
                     break;
             }
 
@@ -126,7 +126,7 @@ namespace PDFSplitMerge
         }
         void View_EditingEnded(object sender, EventArgs e, String text, AppKit.NSTableColumn col, AppKit.NSTableView table)
         {
-            int rowselected = (int)table.SelectedRow;            
+            int rowselected = (int)table.RowForView((AppKit.NSView)sender);            
             DataSource.SelectedFiles[rowselected].Password = text;
         }
 

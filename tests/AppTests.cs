@@ -42,10 +42,11 @@ public class AppTests
     {
         using var program = new Program();
         string a = program.Pdf("a.pdf", 1), b = program.Pdf("b.pdf", 1), c = program.Pdf("c.pdf", 1);
-        string output = program.Run("click addFilesBtn", $"{a};{b};{c}", "select FileList 0,2", "click removeButton", "show FileList",
+        string output = program.Run("click addFilesBtn", $"{a};{b};{c}", "show FileList", "select FileList 0,2", "click removeButton", "show FileList",
             "click removeallButton", "show FileList", "click removeButton");
         Assert.Contains($"table of 1 rows", output);
-        Assert.Contains($"0: {b} | ", output);
+        // The table reuses the cell views it showed: each keeps to its column and shows the new row.
+        Assert.Contains($"0: {b} | {new FileInfo(b).Length / 1024} | \n", output);
         Assert.Contains("table of 0 rows", output);
         Assert.Contains("alert (Informational): You have not selected any files or folders to remove", output);
     }

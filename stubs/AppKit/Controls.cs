@@ -237,16 +237,37 @@ namespace AppKit
 
         public nint SelectedRow => SelectedRows.Count == 0 ? -1 : (nint)SelectedRows.First();
 
+        private readonly Dictionary<(int Row, int Column), NSView> shown = new Dictionary<(int Row, int Column), NSView>();
+        private readonly List<NSView> reusable = new List<NSView>();
+
+        /// <summary>As in AppKit, the cell views on show are kept for reuse and every row is drawn anew.</summary>
         public void ReloadData()
         {
+            reusable.AddRange(shown.Values);
+            shown.Clear();
         }
 
-        /// <summary>No cell is kept for reuse, so the delegate makes a new one each time.</summary>
-        public NSView MakeView(string identifier, NSObject owner) => null;
+        /// <summary>As in AppKit, a kept cell view with that identifier, the last one kept first; null when there is none.</summary>
+        public NSView MakeView(string identifier, NSObject owner)
+        {
+            NSView view = reusable.LastOrDefault(v => v.Identifier == identifier);
+            reusable.Remove(view);
+            return view;
+        }
+
+        public nint RowForView(NSView view) => shown.Where(cell => cell.Value == view).Select(cell => (nint)cell.Key.Row).DefaultIfEmpty(-1).First();
 
         internal int RowCount => DataSource == null ? 0 : (int)DataSource.GetRowCount(this);
 
-        internal NSView Cell(int row, int column) => Delegate?.GetViewForItem(this, Columns[column], row);
+        /// <summary>The cell view on show, which the delegate makes when the row is drawn.</summary>
+        internal NSView Cell(int row, int column)
+        {
+            if (!shown.TryGetValue((row, column), out NSView view) && Delegate != null)
+            {
+                shown[(row, column)] = view = Delegate.GetViewForItem(this, Columns[column], row);
+            }
+            return view;
+        }
 
         internal override string Describe()
         {
