@@ -215,8 +215,8 @@ namespace PDFSplitMerge
         }
 
         /// <summary>
-        /// Splits every listed file with the selected split mode. The whole loop is posted to the
-        /// main thread because it reads checkbox states and text fields.
+        /// Splits every listed file with the selected split mode on the worker's thread. The
+        /// checkbox states and text fields are read first, on the main thread.
         /// </summary>
         void splitBgWorker_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -261,7 +261,22 @@ namespace PDFSplitMerge
             if (!Directory.Exists(variables.target)) { Directory.CreateDirectory(variables.target); }
 
             string destPath = variables.target;
-            BeginInvokeOnMainThread(() =>
+            bool byPage = false, byPageRange = false, intoSinglePages = false, byEvenPages = false, byOddPages = false, bySize = false;
+            int pageNumber = 0, splitSize = 0;
+            double fromPageValue = 0, toPageValue = 0;
+            InvokeOnMainThread(() =>
+            {
+                byPage = splitbyPage.State == NSCellStateValue.On;
+                byPageRange = splitbyPageRange.State == NSCellStateValue.On;
+                intoSinglePages = splitintoSinglePages.State == NSCellStateValue.On;
+                byEvenPages = splitbyEvenPages.State == NSCellStateValue.On;
+                byOddPages = splitbyOddPages.State == NSCellStateValue.On;
+                bySize = splitbySize.State == NSCellStateValue.On;
+                pageNumber = splitbyPageTextBox.IntValue;
+                fromPageValue = fromPage.DoubleValue;
+                toPageValue = toPage.DoubleValue;
+                splitSize = splitsizeTextBox.IntValue;
+            });
             {
                 foreach (var item in DataSource.SelectedFiles)
                 {
@@ -369,7 +384,7 @@ namespace PDFSplitMerge
 
                         // Only one split mode is ever On, because each mode's action turns the
                         // other five off.
-                        if (splitbyPage.State == NSCellStateValue.On)
+                        if (byPage)
                         {
                             destFile = destPath + "/" + Path.GetFileName(item.Path);
                             String destFile1 = null;
@@ -388,7 +403,7 @@ namespace PDFSplitMerge
                             // Example: 3 on a 10-page file writes a one-page file holding page 3.
                             // Values above the page count skip the file without changing
                             // failedCount.
-                            int amount = splitbyPageTextBox.IntValue;
+                            int amount = pageNumber;
                             if (amount <= PageCount)
                             {
                                 try
@@ -445,7 +460,7 @@ namespace PDFSplitMerge
                                 }
                             }
                         }
-                        else if (splitbyPageRange.State == NSCellStateValue.On)
+                        else if (byPageRange)
                         {
                             destFile = destPath + "/" + Path.GetFileName(item.Path);
                             String destFile1 = null;
@@ -459,8 +474,8 @@ namespace PDFSplitMerge
                             }
                             // The range must satisfy to > from and to <= page count. Equal values,
                             // such as 4 to 4, skip the file.
-                            int fromValue = (int)fromPage.DoubleValue;
-                            int toValue = (int)toPage.DoubleValue;
+                            int fromValue = (int)fromPageValue;
+                            int toValue = (int)toPageValue;
                             if (toValue > fromValue)
                             {
                                 if (toValue <= PageCount)
@@ -519,7 +534,7 @@ namespace PDFSplitMerge
 
                             }
                         }
-                        else if (splitintoSinglePages.State == NSCellStateValue.On)
+                        else if (intoSinglePages)
                         {
                             // Single-page mode writes one folder per input, named after the file
                             // including its extension, with files PageNo1.pdf, PageNo2.pdf and so
@@ -602,7 +617,7 @@ namespace PDFSplitMerge
                                 Log.WriteLog($"Status: Failed");
                             }
                         }
-                        else if (splitbyEvenPages.State == NSCellStateValue.On)
+                        else if (byEvenPages)
                         {
                             destFile = destPath + "/" + Path.GetFileName(item.Path);
                             String destFile1 = null;
@@ -672,7 +687,7 @@ namespace PDFSplitMerge
                                 }
                             }
                         }
-                        else if (splitbyOddPages.State == NSCellStateValue.On)
+                        else if (byOddPages)
                         {
                             destFile = destPath + "/" + Path.GetFileName(item.Path);
                             String destFile1 = null;
@@ -738,7 +753,7 @@ namespace PDFSplitMerge
                             }
 
                         }
-                        else if (splitbySize.State == NSCellStateValue.On)
+                        else if (bySize)
                         {
                             // Size mode writes Part_1.pdf, Part_2.pdf and so on into a folder
                             // named after the input file.
@@ -796,7 +811,7 @@ namespace PDFSplitMerge
                                         // part reaches that size. The page that triggers the
                                         // switch is added to the new part. Values above 32767 make
                                         // Convert.ToInt16 throw.
-                                        if (new FileInfo(destFile).Length / 1024 >= Convert.ToInt16(splitsizeTextBox.IntValue) * 1024)
+                                        if (new FileInfo(destFile).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                         {
                                             document.Close();
                                             writer1.Close();
@@ -850,7 +865,7 @@ namespace PDFSplitMerge
                     }
 
                 }
-            });
+            }
         }
 
         /// <summary>
@@ -1087,19 +1102,29 @@ namespace PDFSplitMerge
         }
 
         /// <summary>
-        /// Runs every merge variant on the main thread: new file or existing file, with or without
-        /// page ranges, and with or without splitting by size. A return on Stop leaves the current
-        /// output document open.
+        /// Runs every merge variant on the worker's thread, with the controls read first on the main
+        /// thread: new file or existing file, with or without page ranges, and with or without
+        /// splitting by size. A return on Stop leaves the current output document open.
         /// </summary>
         void mergeBgWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            BeginInvokeOnMainThread(() =>
+            bool newPdf = false, intoExisting = false, byPageRange = false, splitMerged = false;
+            string pageRanges = null, splitSize = null;
+            InvokeOnMainThread(() =>
         {
 
             mergedProgressTab.Select(mergeProcessTab);
             backButton.Enabled = false;
             mergeBtn.Hidden = true;
             stopButton.Hidden = false;
+            newPdf = NewPdfChkBox.State == NSCellStateValue.On;
+            intoExisting = mergeintoExistingChkBox.State == NSCellStateValue.On;
+            byPageRange = mergePDFPageRange.State == NSCellStateValue.On;
+            splitMerged = splitMergedPDF.State == NSCellStateValue.On;
+            pageRanges = mergePdfPageRangeTextbox.StringValue;
+            splitSize = splitmergedTextBox.StringValue;
+        });
+        {
 
             Log.WriteLog($"--------------------------------------------------------------------------------------");
 
@@ -1137,16 +1162,16 @@ namespace PDFSplitMerge
             }
 
             string destPath = null;
-            if (NewPdfChkBox.State == NSCellStateValue.On)
+            if (newPdf)
             {
 
                 // For a new PDF, the target is a time-stamped folder under the chosen destination.
                 if (!Directory.Exists(variables.target)) { Directory.CreateDirectory(variables.target); }
                 destPath = variables.target;
 
-                if (mergePDFPageRange.State == NSCellStateValue.On)
+                if (byPageRange)
                 {
-                    if (splitMergedPDF.State == NSCellStateValue.On)
+                    if (splitMerged)
                     {
                         try
                         {
@@ -1181,13 +1206,13 @@ namespace PDFSplitMerge
                                 // by position.
                                 if (variables.isActivated == false && i_ >= 5) { break; }
 
-                                if (!string.IsNullOrEmpty(mergePdfPageRangeTextbox.StringValue))
+                                if (!string.IsNullOrEmpty(pageRanges))
                                 {
                                     // Page range syntax: commas separate per-file entries in list
                                     // order, spaces separate ranges within an entry, and a dash
                                     // joins the ends of a range. Example: "1-3 5-5,2-4" takes
                                     // pages 1-3 and 5 from file 1 and pages 2-4 from file 2.
-                                    fromto_ = mergePdfPageRangeTextbox.StringValue.Split(',');
+                                    fromto_ = pageRanges.Split(',');
                                 }
 
 
@@ -1311,7 +1336,7 @@ namespace PDFSplitMerge
                                                         {
                                                             // Same MB-to-KB threshold as the split by size mode.
                                                             // Example: 10 means 10240 KB per part.
-                                                            if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                            if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                             {
                                                                 document.Close();
                                                                 writer.Close();
@@ -1379,7 +1404,7 @@ namespace PDFSplitMerge
                                                         }
                                                         for (int k = 1; k <= reader.NumberOfPages; ++k)
                                                         {
-                                                            if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                            if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                             {
                                                                 document.Close();
                                                                 writer.Close();
@@ -1431,7 +1456,7 @@ namespace PDFSplitMerge
                                                     }
                                                     for (int l = 1; l <= reader.NumberOfPages; ++l)
                                                     {
-                                                        if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                        if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                         {
                                                             document.Close();
                                                             writer.Close();
@@ -1483,7 +1508,7 @@ namespace PDFSplitMerge
                                             }
                                             for (int j = 1; j <= reader.NumberOfPages; ++j)
                                             {
-                                                if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                 {
                                                     document.Close();
                                                     writer.Close();
@@ -1535,7 +1560,7 @@ namespace PDFSplitMerge
                                         }
                                         for (int j = 1; j <= reader.NumberOfPages; ++j)
                                         {
-                                            if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                            if (new FileInfo(destPath11).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                             {
                                                 document.Close();
                                                 writer.Close();
@@ -1617,9 +1642,9 @@ namespace PDFSplitMerge
 
                                 if (variables.isActivated == false && i_ >= 5) { break; }
 
-                                if (!string.IsNullOrEmpty(mergePdfPageRangeTextbox.StringValue))
+                                if (!string.IsNullOrEmpty(pageRanges))
                                 {
-                                    fromto_ = mergePdfPageRangeTextbox.StringValue.Split(',');
+                                    fromto_ = pageRanges.Split(',');
                                 }
 
 
@@ -1893,7 +1918,7 @@ namespace PDFSplitMerge
                 }
                 else
                 {
-                    if (splitMergedPDF.State == NSCellStateValue.On)
+                    if (splitMerged)
                     {
                         try
                         {
@@ -1956,7 +1981,7 @@ namespace PDFSplitMerge
                                     // disk. The FileStream created it, so it always does here.
                                     if (File.Exists(destPath))
                                     {
-                                        if (new FileInfo(destPath).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                        if (new FileInfo(destPath).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                         {
                                             document.Close();
                                             writer.Close();
@@ -2077,12 +2102,12 @@ namespace PDFSplitMerge
             else
             {
                 // Merge into existing: variables.target holds the chosen PDF path, not a folder.
-                if (mergeintoExistingChkBox.State == NSCellStateValue.On)
+                if (intoExisting)
                 {
 
-                    if (mergePDFPageRange.State == NSCellStateValue.On)
+                    if (byPageRange)
                     {
-                        if (splitMergedPDF.State == NSCellStateValue.On)
+                        if (splitMerged)
                         {
                             try
                             {
@@ -2115,7 +2140,7 @@ namespace PDFSplitMerge
 
                                 for (int i = 1; i <= reader.NumberOfPages; ++i)
                                 {
-                                    if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                    if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                     {
                                         document.Close();
                                         writer1.Close();
@@ -2149,9 +2174,9 @@ namespace PDFSplitMerge
 
                                     if (variables.isActivated == false && i >= 5) { break; }
 
-                                    if (!string.IsNullOrEmpty(mergePdfPageRangeTextbox.StringValue))
+                                    if (!string.IsNullOrEmpty(pageRanges))
                                     {
-                                        fromto = mergePdfPageRangeTextbox.StringValue.Split(',');
+                                        fromto = pageRanges.Split(',');
                                     }
 
 
@@ -2255,7 +2280,7 @@ namespace PDFSplitMerge
                                                             }
                                                             for (int j = 1; j <= reader.NumberOfPages; ++j)
                                                             {
-                                                                if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                                if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                                 {
                                                                     document.Close();
                                                                     writer1.Close();
@@ -2322,7 +2347,7 @@ namespace PDFSplitMerge
                                                             }
                                                             for (int j = 1; j <= reader.NumberOfPages; ++j)
                                                             {
-                                                                if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                                if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                                 {
                                                                     document.Close();
                                                                     writer1.Close();
@@ -2375,7 +2400,7 @@ namespace PDFSplitMerge
                                                         }
                                                         for (int j = 1; j <= reader.NumberOfPages; ++j)
                                                         {
-                                                            if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                            if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                             {
                                                                 document.Close();
                                                                 writer1.Close();
@@ -2426,7 +2451,7 @@ namespace PDFSplitMerge
                                                 }
                                                 for (int j = 1; j <= reader.NumberOfPages; ++j)
                                                 {
-                                                    if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                    if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                     {
                                                         document.Close();
                                                         writer1.Close();
@@ -2475,7 +2500,7 @@ namespace PDFSplitMerge
                                             }
                                             for (int j = 1; j <= reader.NumberOfPages; ++j)
                                             {
-                                                if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                                if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                                 {
                                                     document.Close();
                                                     writer1.Close();
@@ -2564,9 +2589,9 @@ namespace PDFSplitMerge
 
                                     Log.WriteLog($"Path : " + item.Path);
 
-                                    if (!string.IsNullOrEmpty(mergePdfPageRangeTextbox.StringValue))
+                                    if (!string.IsNullOrEmpty(pageRanges))
                                     {
-                                        fromto = mergePdfPageRangeTextbox.StringValue.Split(',');
+                                        fromto = pageRanges.Split(',');
                                     }
 
 
@@ -2828,7 +2853,7 @@ namespace PDFSplitMerge
                     }
                     else
                     {
-                        if (splitMergedPDF.State == NSCellStateValue.On)
+                        if (splitMerged)
                         {
                             try
                             {
@@ -2857,7 +2882,7 @@ namespace PDFSplitMerge
 
                                 for (int i = 1; i <= reader.NumberOfPages; ++i)
                                 {
-                                    if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                    if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                     {
                                         document.Close();
                                         writer.Close();
@@ -2918,7 +2943,7 @@ namespace PDFSplitMerge
                                     {
                                         if (File.Exists(destPath1))
                                         {
-                                            if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitmergedTextBox.StringValue) * 1024)
+                                            if (new FileInfo(destPath1).Length / 1024 >= Convert.ToInt16(splitSize) * 1024)
                                             {
                                                 document.Close();
                                                 writer.Close();
@@ -3079,7 +3104,7 @@ namespace PDFSplitMerge
                     }
                 }
             }
-        });
+        }
 
         }
 

@@ -14,7 +14,7 @@ public class MergeTests
         string a = program.Pdf("a.pdf", 2), b = program.Pdf("b.pdf", 3), big = program.Pdf("big.pdf", 2, big: true);
         string whole = Path.Combine(program.Home, "whole"), ranges = Path.Combine(program.Home, "ranges"), sized = Path.Combine(program.Home, "sized");
         string output = program.Run("click addFilesBtn", $"{a};{b}", "click mergeradioButton", "click nextButton",
-            "set mergedestinationPathTextBox " + whole, "click mergeBtn",
+            "set mergedestinationPathTextBox " + whole, "click mergeBtn", "show mergeBtn",
             "click mergePDFPageRange", "click mergeBtn", "set mergePdfPageRangeTextbox 2-2", "click splitMergedPDF", "set splitmergedTextBox 10",
             "set mergedestinationPathTextBox " + ranges, "click mergeBtn",
             "click removeallButton", "click backButton", "click addFilesBtn", $"{big};{b}", "click nextButton", "click mergePDFPageRange",
@@ -22,6 +22,8 @@ public class MergeTests
             "set mergedestinationPathTextBox", "click mergeBtn");
 
         Assert.Equal(Marked("a page 1", "a page 2", "b page 1", "b page 2", "b page 3"), Program.Pages(Path.Combine(program.Output(whole), "MergedPDF.pdf")));
+        // No progress from the finished merge comes after its completion to hide the Merge button.
+        Assert.Contains("mergeBtn: button \"Merge\"\n", output);
         Assert.Contains("alert (Informational): Please enter a value for Merge PDF by Page Range.", output);
         Assert.Equal(Marked("a page 2", "b page 1", "b page 2", "b page 3"), Program.Pages(Path.Combine(program.Output(ranges), "MergedPDF_Part_1.pdf")));
         Assert.Equal(Marked("big page 1"), Program.Pages(Path.Combine(program.Output(sized), "MergedPDF_Part_1.pdf")));

@@ -45,9 +45,11 @@ public class SplitTests
     {
         using var program = new Program();
         string[] files = Enumerable.Range(1, 6).Select(i => program.Pdf($"f{i}.pdf", 1)).ToArray();
-        string output = program.Run("click addFilesBtn", string.Join(";", files), "click nextButton", "click splitBtn");
+        string output = program.Run("click addFilesBtn", string.Join(";", files), "click nextButton", "click splitBtn", "show itemCountLbl");
         Assert.Equal(new[] { "f1.pdf", "f2.pdf", "f3.pdf", "f4.pdf", "f5.pdf" }, Directory.GetFiles(program.Output()).Select(Path.GetFileName).OrderBy(f => f));
         Assert.Contains("Trial edition will split upto 5 PDF files per folder", output);
+        // The progress shown while the files were split, before the run completed.
+        Assert.Contains("itemCountLbl: text \"5/6\"", output);
     }
 
     [Fact]

@@ -43,6 +43,18 @@ namespace Foundation
             AppKit.Host.Post(action);
         }
 
+        /// <summary>Runs the action on the main thread's loop and waits until it has run; called from other threads.</summary>
+        public void InvokeOnMainThread(Action action)
+        {
+            using var done = new System.Threading.ManualResetEventSlim();
+            AppKit.Host.Post(() =>
+            {
+                action();
+                done.Set();
+            });
+            done.Wait();
+        }
+
         public virtual void Dispose()
         {
         }
