@@ -31,7 +31,7 @@ namespace PDFSplitMerge
         {
             try
             {
-                new PdfReader(pdfFullname, password);
+                new PdfReader(pdfFullname, password).Close();
                 return true;
             }
             catch (iTextSharp.text.pdf.BadPasswordException)

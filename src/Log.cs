@@ -40,6 +40,7 @@ namespace PDFSplitMerge
             {
 
                 string strPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + @"/BelvoToPDFSplitMerge_Logs" + @"/ErrorLog.txt";
+                Directory.CreateDirectory(Path.GetDirectoryName(strPath));
                 FileStream ostrm = new FileStream(strPath, FileMode.Append, FileAccess.Write);
                 StreamWriter writer = new StreamWriter(ostrm);
                 writer.WriteLine(DateTime.Now.ToString() + " " + strMessage);

@@ -859,9 +859,12 @@ namespace PDFSplitMerge
                         }
 
                     }
-                    catch
+                    catch (Exception ex8)
                     {
-
+                        string message = string.Format("{0} exception caught", ex8);
+                        Log.WriteErrorLog(" " + message + " in split Func");
+                        failedCount = failedCount + 1;
+                        Log.WriteLog($"Status: Failed");
                     }
 
                 }
@@ -1104,7 +1107,8 @@ namespace PDFSplitMerge
         /// <summary>
         /// Runs every merge variant on the worker's thread, with the controls read first on the main
         /// thread: new file or existing file, with or without page ranges, and with or without
-        /// splitting by size. A return on Stop leaves the current output document open.
+        /// splitting by size. A return on Stop leaves the current output document open, but a
+        /// size split closes its current part when Stop comes after a file.
         /// </summary>
         void mergeBgWorker_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -1599,6 +1603,7 @@ namespace PDFSplitMerge
 
                                 if (variables.stopthread)
                                 {
+                                    document.Close();
                                     return;
                                 }
                             }
@@ -2007,11 +2012,13 @@ namespace PDFSplitMerge
 
 
                                 }
+                                reader.Close();
 
                                 itemCount++;
 
                                 if (variables.stopthread)
                                 {
+                                    document.Close();
                                     return;
                                 }
                             }
@@ -2076,6 +2083,7 @@ namespace PDFSplitMerge
                                     page = writer.GetImportedPage(reader, i);
                                     writer.AddPage(page);
                                 }
+                                reader.Close();
                                 itemCount++;
                                 // A short pause per file lets the merge timer show progress
                                 // between files.
@@ -2534,6 +2542,7 @@ namespace PDFSplitMerge
 
                                     if (variables.stopthread)
                                     {
+                                        document.Close();
                                         return;
                                     }
                                 }
@@ -2975,6 +2984,7 @@ namespace PDFSplitMerge
 
                                     if (variables.stopthread)
                                     {
+                                        document.Close();
                                         return;
                                     }
                                 }
@@ -3189,7 +3199,7 @@ namespace PDFSplitMerge
         {
             try
             {
-                new iTextSharp.text.pdf.PdfReader(pdfFullname);
+                new iTextSharp.text.pdf.PdfReader(pdfFullname).Close();
                 return false;
             }
             catch (iTextSharp.text.pdf.BadPasswordException ex)
@@ -3206,7 +3216,7 @@ namespace PDFSplitMerge
         {
             try
             {
-                new iText.Kernel.Pdf.PdfDocument(reader);
+                new iText.Kernel.Pdf.PdfDocument(reader).Close();
                 return false;
             }
             catch (iText.Kernel.Exceptions.BadPasswordException ex)
