@@ -113,9 +113,8 @@ namespace PDFSplitMerge
                         view.BackgroundColor = AppKit.NSColor.Clear;
                         view.Bordered = false;
                         view.Selectable = false;
-                        ((AppKit.NSSecureTextField)view).Editable = true;
-                        ((AppKit.NSSecureTextField)view).Bordered = false;
-                        view.EditingEnded += (sender, e) => View_EditingEnded(view, e, ((AppKit.NSSecureTextField)view).StringValue, (AppKit.NSTableColumn)tableColumn, tableView);
+                        view.Editable = true;
+                        view.EditingEnded += (sender, e) => View_EditingEnded(view, e, view.StringValue, tableColumn, tableView);
                     }
                     view.StringValue = DataSource.SelectedFiles[(int)row].Password;
                     break;
