@@ -11,7 +11,6 @@ using iText.Layout.Element;
 using iText.Layout.Properties;
 using iTextSharp.text.pdf;
 using Microsoft.Extensions.DependencyInjection;
-using PDFInfo = PDFSplitMerge.PDFInfo;
 
 namespace PDFSplitMerge
 {
@@ -126,7 +125,6 @@ namespace PDFSplitMerge
                         var currentFile = new FileInfo(url.RelativePath);
                         // Sizes are whole KB, rounded down, so a 1,500-byte file shows as 1.
                         long fsize = currentFile.Length / 1024;
-                        string filename_ = Path.GetFileName(url.RelativePath);
                         variables.selectedPaths.Add(new PDFInfo(url.RelativePath, fsize.ToString(), string.Empty, "file", PrimeSource));
                         DataSource.SelectedFiles.Add(new PDFInfo(url.RelativePath, fsize.ToString(), string.Empty, "file", PrimeSource));
                     }
@@ -1087,17 +1085,17 @@ namespace PDFSplitMerge
 
                 // ShowTextAligned places the text by page number on the layout Document. The
                 // canvas save and restore only wrap the call.
-                doc.ShowTextAligned(paragraph, (float)(pageSize.GetWidth() / 2), 100, pdfDoc.GetPageNumber(page), TextAlignment.CENTER, VerticalAlignment.BOTTOM, 0);
+                doc.ShowTextAligned(paragraph, pageSize.GetWidth() / 2, 100, pdfDoc.GetPageNumber(page), TextAlignment.CENTER, VerticalAlignment.BOTTOM, 0);
                 canvas.RestoreState();
 
                 Paragraph paragraph2 = new Paragraph(text);
                 canvas.SaveState();
-                doc.ShowTextAligned(paragraph2, (float)(pageSize.GetWidth() / 2), (float)(pageSize.GetHeight() / 2), pdfDoc.GetPageNumber(page), TextAlignment.CENTER, VerticalAlignment.MIDDLE, 0);
+                doc.ShowTextAligned(paragraph2, pageSize.GetWidth() / 2, pageSize.GetHeight() / 2, pdfDoc.GetPageNumber(page), TextAlignment.CENTER, VerticalAlignment.MIDDLE, 0);
                 canvas.RestoreState();
 
                 Paragraph paragraph3 = new Paragraph(text);
                 canvas.SaveState();
-                doc.ShowTextAligned(paragraph3, (float)(pageSize.GetWidth() / 2), (float)(pageSize.GetTop() - 100), pdfDoc.GetPageNumber(page), TextAlignment.CENTER, VerticalAlignment.MIDDLE, 0);
+                doc.ShowTextAligned(paragraph3, pageSize.GetWidth() / 2, pageSize.GetTop() - 100, pdfDoc.GetPageNumber(page), TextAlignment.CENTER, VerticalAlignment.MIDDLE, 0);
                 canvas.RestoreState();
             }
             // Closing the PdfDocument also flushes and closes the writer, which completes dest.
@@ -3308,7 +3306,7 @@ namespace PDFSplitMerge
                 Process[] tsk = Process.GetProcesses();
                 foreach (Process prs in tsk)
                 {
-                    if (prs.ProcessName.ToLower().ToLower().Contains("belvoto-pdf-split-merge"))
+                    if (prs.ProcessName.ToLower().Contains("belvoto-pdf-split-merge"))
                     {
                         prs.Kill();
                     }
@@ -3486,7 +3484,6 @@ namespace PDFSplitMerge
 
                         var currentFile = new FileInfo(url.RelativePath);
                         long fsize = currentFile.Length / 1024;
-                        string filename = Path.GetFileName(url.RelativePath);
                         variables.selectedPaths.Add(new PDFInfo(url.RelativePath, fsize.ToString(), string.Empty, "file", PrimeSource));
                         DataSource.SelectedFiles.Add(new PDFInfo(url.RelativePath, fsize.ToString(), string.Empty, "file", PrimeSource));
                     }
@@ -3529,7 +3526,6 @@ namespace PDFSplitMerge
                         {
                             var currentFile = new FileInfo(file);
                             long fsize = currentFile.Length / 1024;
-                            string filename = Path.GetFileName(file);
                             // Here PrimeSource is set to variables.source, the chosen folder, so
                             // every file lands in that folder's subfolder in the output.
                             variables.selectedPaths.Add(new PDFInfo(file, fsize.ToString(), string.Empty, "folder", variables.source));
@@ -3973,7 +3969,7 @@ namespace PDFSplitMerge
 
         partial void mergePdfCheckBoxAction(NSObject sender)
         {
-            mergePdfPageRangeTextbox.Enabled = (mergePDFPageRange.State == NSCellStateValue.On) ? true : false;
+            mergePdfPageRangeTextbox.Enabled = mergePDFPageRange.State == NSCellStateValue.On;
             moreBtn.Enabled = true;
         }
 
@@ -4006,8 +4002,8 @@ namespace PDFSplitMerge
 
         partial void splitmergePDFAction(NSObject sender)
         {
-            splitmergedTextBox.Enabled = (splitMergedPDF.State == NSCellStateValue.On) ? true : false;
-            moreBtn.Enabled = (splitMergedPDF.State == NSCellStateValue.On) ? true : false;
+            splitmergedTextBox.Enabled = splitMergedPDF.State == NSCellStateValue.On;
+            moreBtn.Enabled = splitMergedPDF.State == NSCellStateValue.On;
         }
 
         #endregion
