@@ -110,7 +110,7 @@ namespace PDFSplitMerge
                 _presentor = value;
             }
         }
-        private NSWindow nSWindow = new NSWindow();
+        private NSWindow window = new NSWindow();
         public AboutUsViewController(IntPtr handle) : base(handle)
         {
         }

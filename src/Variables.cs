@@ -158,7 +158,7 @@ namespace PDFSplitMerge
         public static string lic_type = "Demo Version";
         public static string version = "v1.0";
         public static string logFile = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + @"/BelvoToPDFSplitMerge_Logs/SavingLog.txt";
-        public static bool passwordBoxDisMissed = false;
+        public static bool passwordBoxDismissed = false;
         public static int mini = 0;
         public static BackgroundWorker mergeBgWorker = new BackgroundWorker();
         public static Timer mergeTimer = new Timer();

@@ -51,7 +51,7 @@ namespace PDFSplitMerge
         /// Password for the existing PDF in merge-into-existing mode, copied from
         /// variables.password after the password segue.
         /// </summary>
-        string existingPDfPass;
+        string existingPdfPass;
 
         BackgroundWorker fileAddingBgWorker = new BackgroundWorker();
         BackgroundWorker pdfInfoBgWorker = new BackgroundWorker();
@@ -905,15 +905,15 @@ namespace PDFSplitMerge
             splitbySize.Enabled = true;
             splitbyPageRange.Enabled = true;
 
-            var complateAlert = new NSAlert();
-            complateAlert.AlertStyle = NSAlertStyle.Informational;
+            var completeAlert = new NSAlert();
+            completeAlert.AlertStyle = NSAlertStyle.Informational;
 
             // An aborted run returns before the success log lines and counter reset.
             // backButtonClick resets those values instead.
             if (variables.stopthread)
             {
-                complateAlert.MessageText = "You have aborted the splitting process.";
-                complateAlert.RunModal();
+                completeAlert.MessageText = "You have aborted the splitting process.";
+                completeAlert.RunModal();
                 Log.WriteLog($"Destination Path : " + variables.target);
                 Log.WriteLog($"Status : Conversion Aborted");
                 variables.stopthread = false;
@@ -921,8 +921,8 @@ namespace PDFSplitMerge
             }
             else
             {
-                complateAlert.MessageText = "Process Completed Successfully" + Environment.NewLine + "Your Output files are successfully saved in " + variables.target;
-                complateAlert.RunModal();
+                completeAlert.MessageText = "Process Completed Successfully" + Environment.NewLine + "Your Output files are successfully saved in " + variables.target;
+                completeAlert.RunModal();
             }
             if (!variables.isActivated)
             {
@@ -2134,10 +2134,10 @@ namespace PDFSplitMerge
 
                                 // The existing PDF's pages always come first in the output,
                                 // followed by the selected files in list order.
-                                if (IsPasswordProtected(variables.target) && existingPDfPass != null)
+                                if (IsPasswordProtected(variables.target) && existingPdfPass != null)
                                 {
 
-                                    reader = new iTextSharp.text.pdf.PdfReader(variables.target, Encoding.UTF8.GetBytes(existingPDfPass));
+                                    reader = new iTextSharp.text.pdf.PdfReader(variables.target, Encoding.UTF8.GetBytes(existingPdfPass));
                                 }
                                 else
                                 {
@@ -2571,10 +2571,10 @@ namespace PDFSplitMerge
                                 document.Open();
 
 
-                                if (IsPasswordProtected(variables.target) && existingPDfPass != null)
+                                if (IsPasswordProtected(variables.target) && existingPdfPass != null)
                                 {
 
-                                    reader = new iTextSharp.text.pdf.PdfReader(variables.target, Encoding.UTF8.GetBytes(existingPDfPass));
+                                    reader = new iTextSharp.text.pdf.PdfReader(variables.target, Encoding.UTF8.GetBytes(existingPdfPass));
                                 }
                                 else
                                 {
@@ -2878,9 +2878,9 @@ namespace PDFSplitMerge
                                 writer = new iTextSharp.text.pdf.PdfCopy(document, fs1);
                                 document.Open();
 
-                                if (IsPasswordProtected(variables.target) && existingPDfPass != null)
+                                if (IsPasswordProtected(variables.target) && existingPdfPass != null)
                                 {
-                                    reader = new iTextSharp.text.pdf.PdfReader(variables.target, Encoding.UTF8.GetBytes(existingPDfPass));
+                                    reader = new iTextSharp.text.pdf.PdfReader(variables.target, Encoding.UTF8.GetBytes(existingPdfPass));
                                 }
                                 else
                                 {
@@ -3241,7 +3241,7 @@ namespace PDFSplitMerge
             if (variables.productType == "2")
             {
                 variables.isActivated = true;
-                gettitle(variables.personalsplitProductName);
+                settitle(variables.personalsplitProductName);
                 mergeradioButton.Enabled = false;
                 activateToolBar.Title = "Upgrade License";
                 mergeradioButton.State = NSCellStateValue.Off;
@@ -3252,7 +3252,7 @@ namespace PDFSplitMerge
             else if (variables.productType == "3")
             {
                 variables.isActivated = true;
-                gettitle(variables.personalmergeProductName);
+                settitle(variables.personalmergeProductName);
                 splitRadioButton.Enabled = false;
                 activateToolBar.Hidden = false;
                 activateToolBar.Title = "Upgrade License";
@@ -3267,7 +3267,7 @@ namespace PDFSplitMerge
             {
                 variables.isActivated = true;
 
-                gettitle(variables.businessProductName);
+                settitle(variables.businessProductName);
                 mergeradioButton.Enabled = true;
                 splitRadioButton.Enabled = true;
                 activateToolBar.Hidden = true;
@@ -3281,7 +3281,7 @@ namespace PDFSplitMerge
             {
 
                 variables.isActivated = false;
-                gettitle(variables.demoProductName);
+                settitle(variables.demoProductName);
                 mergeradioButton.Enabled = true;
                 splitRadioButton.Enabled = true;
                 activateToolBar.Hidden = false;
@@ -3317,7 +3317,7 @@ namespace PDFSplitMerge
         /// <summary>
         /// Ignores failures, since View.Window can be null before the view is in a window.
         /// </summary>
-        public void gettitle(string strTitle)
+        public void settitle(string strTitle)
         {
             try
             {
@@ -3875,17 +3875,17 @@ namespace PDFSplitMerge
         {
             if (String.IsNullOrEmpty(mergedestinationPathTextBox.StringValue))
             {
-                var nofilesalert11 = new NSAlert();
-                nofilesalert11.AlertStyle = NSAlertStyle.Informational;
+                var noDestinationAlert = new NSAlert();
+                noDestinationAlert.AlertStyle = NSAlertStyle.Informational;
                 if (NewPdfChkBox.State == NSCellStateValue.On)
                 {
-                    nofilesalert11.MessageText = "Please choose a destination path.";
+                    noDestinationAlert.MessageText = "Please choose a destination path.";
                 }
                 else
                 {
-                    nofilesalert11.MessageText = "Please select PDF file to merge into existing PDF.";
+                    noDestinationAlert.MessageText = "Please select PDF file to merge into existing PDF.";
                 }
-                nofilesalert11.RunModal();
+                noDestinationAlert.RunModal();
                 return;
             }
             if (mergePDFPageRange.State == NSCellStateValue.On)
@@ -3939,7 +3939,7 @@ namespace PDFSplitMerge
 
                 {
                     PerformSegue("test", sender);
-                    existingPDfPass = variables.password;
+                    existingPdfPass = variables.password;
                     dowork = false;
                 }
                 else
